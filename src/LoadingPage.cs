@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LoadingPage : MonoBehaviour {
+	public static bool intoGame;
+}
