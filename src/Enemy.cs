@@ -64,6 +64,8 @@ public class Enemy : MonoBehaviour
         // LevelScore grows by 100 per destroyed enemy and is read later by the result screens.
         PlayerPrefs.SetInt("LevelScore", PlayerPrefs.GetInt("LevelScore") + 100);
         GameManager.TargetsFinished++;
+        if (GameManager.TargetsFinished == GameManager.TargetRef)
+            GameManager.Instance.SetToLevelCompleteState();
 
     }
 }

@@ -98,6 +98,9 @@ public class GameWin : MonoBehaviour {
 	
 	void RequestToLoadAds()
 	{
+		if (gameConfigs.mee) {
+			gameConfigs.mee.runActions (gameConfigs.LEVELCOMPLETE_page);
+		}
 	}
 
 

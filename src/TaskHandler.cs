@@ -66,6 +66,7 @@ public class TaskHandler : MonoBehaviour {
             gameConfigs.mee.runActions(gameConfigs.INGAME_page);
         }
 
+        resetTask();
 
 	}
 
