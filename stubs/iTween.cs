@@ -94,10 +94,8 @@ public class iTween : MonoBehaviour
         if (elapsed < delay) return;
         if (duration < 0) Begin();
         float done = duration > 0 ? Math.Min((elapsed - delay) / duration, 1) : 1;
-        float eased = Ease((EaseType)(args["easetype"] ?? EaseType.linear), done);
-        apply(from + (to - from) * eased);
+        apply(done < 1 ? from + (to - from) * Ease((EaseType)(args["easetype"] ?? EaseType.linear), done) : to);
         if (done < 1) return;
-        apply(to);
         End();
         if (args["oncomplete"] is string message)
             ((args["oncompletetarget"] as GameObject) ?? gameObject).SendMessage(message);
