@@ -18,7 +18,7 @@ public class Enemy : MonoBehaviour
     void Update()
     {
 
-        if (transform.rotation.z >= 20)
+        if (transform.rotation.eulerAngles.z >= 20)
         {
             transform.localRotation = Quaternion.Euler(0, 0, 0);
         }

@@ -305,6 +305,18 @@ namespace UnityEngine
             return Turn(y, new Vector3(0, 1, 0)) * Turn(x, new Vector3(1, 0, 0)) * Turn(z, new Vector3(0, 0, 1));
         }
 
+        // Degrees from 0 to 360 that Euler turns back into this rotation.
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double Degrees(double radians) => (radians * 180 / Math.PI + 360) % 360;
+                return new Vector3((float)Degrees(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
+                    (float)Degrees(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))),
+                    (float)Degrees(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+            }
+        }
+
         // Faces forward with the world's up kept up.
         public static Quaternion LookRotation(Vector3 forward) =>
             Euler((float)(-Math.Atan2(forward.y, Math.Sqrt(forward.x * forward.x + forward.z * forward.z)) * 180 / Math.PI),

@@ -53,6 +53,15 @@ public class GameTests
         Run("wait 0.15");
         Assert.Null(Find("Guy"));
         Assert.Equal(100, PlayerPrefs.GetInt("LevelScore"));
+
+        // A swimmer tipped 20 degrees or more about z is set upright; a smaller tip stays.
+        Transform girl = Find("Girl").transform;
+        girl.rotation = Quaternion.Euler(0, 0, 10);
+        Run("wait 0.05");
+        Assert.Equal(10, girl.rotation.eulerAngles.z, 3);
+        girl.rotation = Quaternion.Euler(0, 0, 30);
+        Run("wait 0.05");
+        Assert.Equal(0, girl.rotation.eulerAngles.z, 3);
     }
 
     [Theory]
