@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour {
 			// Taps on the next button are ignored until SetToLevelCompleteState has run.
 			if(NextButton.GetScreenRect().Contains(Input.mousePosition) && LevelCompleted == true )
 			{
-				if(CurrentLevel != 15)
+				if(CurrentLevel != 30)
 				{
 					Time.timeScale = 1;
 				Application.LoadLevel("LevelComplete");

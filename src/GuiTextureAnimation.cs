@@ -31,6 +31,7 @@ public class GuiTextureAnimation : MonoBehaviour
 
             guiTexture.pixelInset = temp;
         }
+        StopAllCoroutines();
         StartCoroutine(ChangeTexture());
     }
 
@@ -41,7 +42,7 @@ public class GuiTextureAnimation : MonoBehaviour
         {
             if (myTouches[i].phase == TouchPhase.Began)
             {
-                Vector3 myPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
+                Vector3 myPos = Camera.main.ScreenToViewportPoint(myTouches[i].position);
                 // GUITexture positions are in viewport units from 0 to 1, so the converted point
                 // can be used directly.
                 _target.transform.position = new Vector3(myPos.x, myPos.y, 20.0f);

@@ -120,9 +120,11 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awake, started;
+        internal int stops;
 
         public void Invoke(string methodName, float time) => Engine.Later(this, time, () => Engine.Call(this, methodName));
-        public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine, stops);
+        public void StopAllCoroutines() => stops++;
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -201,6 +203,7 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase;
+        public Vector2 position;
     }
 
     public static class Input
@@ -266,6 +269,7 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public override string ToString() => FormattableString.Invariant($"({x:0.##}, {y:0.##})");
     }
 
@@ -349,7 +353,7 @@ namespace UnityEngine
         {
             Input.mouseDown = true;
             Input.mousePosition = point;
-            Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+            Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = point } };
         }
 
         public static void Step(float seconds)
@@ -419,11 +423,12 @@ namespace UnityEngine
 
         internal static void Later(MonoBehaviour owner, float wait, Action run) => jobs.Add((owner, wait, run));
 
-        // Runs a coroutine up to its next yield; WaitForSeconds waits scaled time, anything else one frame.
-        internal static void Resume(MonoBehaviour owner, IEnumerator routine)
+        // Runs a coroutine up to its next yield, unless its script has stopped its coroutines since it began;
+        // WaitForSeconds waits scaled time, anything else one frame.
+        internal static void Resume(MonoBehaviour owner, IEnumerator routine, int stops)
         {
-            if (owner && routine.MoveNext())
-                Later(owner, (routine.Current as WaitForSeconds)?.seconds ?? 0, () => Resume(owner, routine));
+            if (owner && owner.stops == stops && routine.MoveNext())
+                Later(owner, (routine.Current as WaitForSeconds)?.seconds ?? 0, () => Resume(owner, routine, stops));
         }
 
         // Calls a script's method by name, public or private, as the engine sends its messages.
