@@ -40,7 +40,7 @@ public class GameWin : MonoBehaviour {
 
 		// Random.Range with int arguments excludes the maximum, so the factor is 4 or 5 and the
 		// bonus is level*40 or level*50, e.g. 600 or 750 at level 15.
-		Bonus = CurrentLevel *10* Mathf.RoundToInt (Random.Range (4, 6));
+		Bonus = CurrentLevel *10* Random.Range (4, 6);
 
 		// Adds level score and bonus to the running total once per Start, so reloading this scene
 		// adds them again.

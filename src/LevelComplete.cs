@@ -37,7 +37,7 @@ public class LevelComplete : MonoBehaviour {
 		NextLevel = CurrentLevel + 1;
 	
 		// Same bonus rule as the win screen: level*40 or level*50.
-		Bonus = CurrentLevel *10* Mathf.RoundToInt (Random.Range (4, 6));
+		Bonus = CurrentLevel *10* Random.Range (4, 6);
 
 		print ("Current Level :" + CurrentLevel + " Next Level :: " + NextLevel);
 
