@@ -44,11 +44,11 @@ public class FishGroupMovement : MonoBehaviour {
         {
             // Speed-based, so a leg lasts distance / _speed. On completion EndPosi runs, and it
             // schedules IniPosi again, so the loop never ends by itself.
-            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi","position", new Vector3(_endPosi.position.x, _endPosi.position.y, _endPosi.position.z), "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi","position", _endPosi.position, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
         }
         else
         {
-            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi", "position", new Vector3(_endPosi.position.x, _endPosi.position.y, _endPosi.position.z), "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi", "position", _endPosi.position, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
         }
 
     }
@@ -62,11 +62,11 @@ public class FishGroupMovement : MonoBehaviour {
 
         if (!_zDepth)
         {
-            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", new Vector3(_iniPosi.position.x, _iniPosi.position.y, _iniPosi.position.z), "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", _iniPosi.position, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
         }
         else
         {
-            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", new Vector3(_iniPosi.position.x, _iniPosi.position.y, _iniPosi.position.z), "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", _iniPosi.position, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
         }
     }
 
@@ -79,7 +79,7 @@ public class FishGroupMovement : MonoBehaviour {
             // Each fish gets its own offset between -5 and 5 on two axes.
             _rdmPosi = new Vector2(Random.Range(-5f, 5f), Random.Range(-5f, 5f));
             print("Random: "+_rdmPosi);
-            Vector3 lookPos = new Vector3(child.gameObject.transform.position.x + _rdmPosi.x, child.gameObject.transform.position.y + _rdmPosi.y, child.gameObject.transform.position.z);
+            Vector3 lookPos = new Vector3(child.position.x + _rdmPosi.x, child.position.y + _rdmPosi.y, child.position.z);
             iTween.LookTo(child.gameObject, iTween.Hash("looktarget", lookPos, "time", 0.5, "easetype", iTween.EaseType.linear));
             // MoveAdd is relative, so each fish drifts from where it currently is.
             iTween.MoveAdd(child.gameObject, iTween.Hash("z", _rdmPosi.x, "y", _rdmPosi.y,"speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "islocal", true));
@@ -102,10 +102,10 @@ public class FishGroupMovement : MonoBehaviour {
 
         for (int i = 0; i < _fishes.Count; i++)
         {
-            _iniPosiVector[i] = new Vector3(_fishes[i].gameObject.transform.localPosition.x, _fishes[i].gameObject.transform.localPosition.y, _fishes[i].gameObject.transform.localPosition.z);
+            _iniPosiVector[i] = _fishes[i].transform.localPosition;
             // Children are visited in the same order as in SmallFishCount's first loop, so index i
             // matches _fishes[i].
-            _visibleFish[i] = _fishes[i].gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
+            _visibleFish[i] = _fishes[i].GetComponentInChildren<SkinnedMeshRenderer>();
         }
     }
 
@@ -136,7 +136,7 @@ public class FishGroupMovement : MonoBehaviour {
         {
             // One call moves each fish only part of the way back. At 60 fps this is about 3% of
             // the remaining distance.
-            child.transform.localPosition = Vector3.Lerp(child.transform.localPosition, new Vector3(_iniPosiVector[count].x, _iniPosiVector[count].y, _iniPosiVector[count].z), Time.deltaTime * 2);
+            child.localPosition = Vector3.Lerp(child.localPosition, _iniPosiVector[count], Time.deltaTime * 2);
             count ++;
         }
         Invoke("IniPosi", 2);
@@ -166,7 +166,6 @@ public class FishGroupMovement : MonoBehaviour {
         {
             // Stops the tweens on the group object, which ends the waypoint loop. The children's
             // tweens are not part of this.
-            iTween.Stop(this.gameObject);
             iTween.Stop(this.gameObject);
             RandomDirection();
         }

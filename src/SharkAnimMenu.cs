@@ -25,12 +25,12 @@ public class SharkAnimMenu : MonoBehaviour {
             // before the turn ends.
             iTween.LookTo(gameObject, iTween.Hash("looktarget", _endPosi.position, "time", 1.5, "easetype", iTween.EaseType.linear));
             // Speed sets the duration, so waypoints 10 units apart at _speed 2 take 5 s.
-            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi", "position", new Vector3(_endPosi.position.x, _endPosi.position.y, _endPosi.position.z), "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi", "position", _endPosi.position, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
         }
         else
         {
             iTween.LookTo(gameObject, iTween.Hash("looktarget", _endPosi.position, "time", 1.5, "easetype", iTween.EaseType.linear));
-            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi", "position", new Vector3(_endPosi.position.x, _endPosi.position.y, _endPosi.position.z),"z", _endPosi.position.z, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "IniPosi", "position", _endPosi.position,"z", _endPosi.position.z, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "EndPosi", "OnCompleteTarget", gameObject));
         }
 
     }
@@ -43,12 +43,12 @@ public class SharkAnimMenu : MonoBehaviour {
         if (!_zDepth)
         {
             iTween.LookTo(gameObject, iTween.Hash("looktarget", _iniPosi.position, "time", 1.5, "easetype", iTween.EaseType.linear));
-            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", new Vector3(_iniPosi.position.x, _iniPosi.position.y, _iniPosi.position.z), "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", _iniPosi.position, "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
         }
         else
         {
             iTween.LookTo(gameObject, iTween.Hash("looktarget", _iniPosi.position, "time", 1.5, "easetype", iTween.EaseType.linear));
-            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", new Vector3(_iniPosi.position.x, _iniPosi.position.y, _iniPosi.position.z),  "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
+            iTween.MoveTo(gameObject, iTween.Hash("name", "EndPosi", "position", _iniPosi.position,  "speed", _speed, "delay", 0, "easetype", iTween.EaseType.linear, "OnComplete", "IniPosi", "OnCompleteTarget", gameObject));
         }
     }
 
