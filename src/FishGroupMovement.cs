@@ -24,10 +24,9 @@ public class FishGroupMovement : MonoBehaviour {
 
     void Start()
     {
-        int count = transform.childCount;
         // Sized by child count before SmallFishCount fills it. It shares indices with _fishes and
         // _iniPosiVector.
-        _visibleFish = new SkinnedMeshRenderer[count];
+        _visibleFish = new SkinnedMeshRenderer[transform.childCount];
         SmallFishCount();
         IniPosi();      //Initial Movement
     }

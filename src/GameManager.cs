@@ -43,9 +43,9 @@ public class GameManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        foreach (GUIText GUITE in UIGUIText)      
+        foreach (GUIText uiText in UIGUIText)      
         {
-            GUITE.fontSize = Screen.width / 48;
+            uiText.fontSize = Screen.width / 48;
             
         }
 
@@ -116,11 +116,9 @@ public class GameManager : MonoBehaviour {
 	
 	void AssignCurrentLevel()
 	{
-		string st = Application.loadedLevelName;
 		// Scene names must start with five characters before the number, e.g. "Level12" gives 12;
 		// any other name makes int.Parse throw.
-		string Contained = st.Substring(5);
-		CurrentLevel = int.Parse(Contained);
+		CurrentLevel = int.Parse(Application.loadedLevelName.Substring(5));
 	}
 
 	void FinishLevel ()
