@@ -70,8 +70,6 @@ public class TaskHandler : MonoBehaviour {
 
 	}
 
-    static Dictionary<string, int> bu;
-
 
 
     void SetToDefaultTask(string levelName)
